@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine and Game hold static state, as in Unity: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh scene that the example's player builds from its command lines.
+/// </summary>
+public static class Scene
+{
+    public static Player Fresh()
+    {
+        Host.Reset();
+        Game.levelnum = 0;
+        Game.oldlevelnum = 0;
+        Game.load = false;
+        Game.exitnum = 0;
+        Array.Clear(Game.lnum);
+        Array.Clear(Game.passNum);
+        PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+        return new Player();
+    }
+
+    /// <summary>
+    /// Plays the lines and returns what the game printed; no script may throw meanwhile.
+    /// </summary>
+    public static string Play(this Player player, params string[] lines)
+    {
+        TextWriter output = Console.Out;
+        TextWriter error = Console.Error;
+        StringWriter printed = new StringWriter();
+        StringWriter thrown = new StringWriter();
+        Console.SetOut(printed);
+        Console.SetError(thrown);
+        try
+        {
+            foreach (string line in lines)
+            {
+                player.Run(line);
+            }
+        }
+        finally
+        {
+            Console.SetOut(output);
+            Console.SetError(error);
+        }
+        Assert.Equal("", thrown.ToString());
+        return printed.ToString();
+    }
+
+    /// <summary>
+    /// The pieces on screen.
+    /// </summary>
+    public static List<GameObject> Pieces()
+    {
+        List<GameObject> pieces = new List<GameObject>();
+        foreach (GameObject go in Host.objects)
+        {
+            if (go.GetComponent<Rigidbody2D>() != null)
+            {
+                pieces.Add(go);
+            }
+        }
+        return pieces;
+    }
+
+    public static int Count(string printed, string line)
+    {
+        return Array.FindAll(printed.Split(Environment.NewLine), l => l == line).Length;
+    }
+}
