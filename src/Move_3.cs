@@ -154,8 +154,11 @@ public class Move_3 : MonoBehaviour {
 				// read.
 				yield return new WaitForFixedUpdate();
 			}
-			// On release, the same snap runs again so the piece always ends up on a slot. If no
-			// axis was ever chosen (i is -1), this branch indexes a and c with -1.
+			if (i == -1) {
+				rigidbody.isKinematic = true;
+				yield break;
+			}
+			// On release, the same snap runs again so the piece always ends up on a slot.
 			if (i != 2) {
 				float that_y = transform.position.y;
 				that_y /= 145.5f;

@@ -138,6 +138,10 @@ public class Move_3_2 : MonoBehaviour {
 				// Waits a physics step so MovePosition has been applied before the next check.
 				yield return new WaitForFixedUpdate();
 			}
+			if (i == -1) {
+				rigidbody.isKinematic = true;
+				yield break;
+			}
 			// The final snap on release repeats the collision snap, so the piece always finishes
 			// on the grid.
 			if (i != 2) {

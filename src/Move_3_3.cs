@@ -137,6 +137,10 @@ public class Move_3_3 : MonoBehaviour {
 				// Waits a physics step so the kinematic move resolves first.
 				yield return new WaitForFixedUpdate();
 			}
+			if (i == -1) {
+				rigidbody.isKinematic = true;
+				yield break;
+			}
 			// The release snap uses the same row table as the collision snap, including row 3.
 			if (i != 2) {
 				float that_y = transform.position.y;

@@ -200,6 +200,11 @@ public class Move_3_4 : MonoBehaviour
                 // the next iteration.
                 yield return new WaitForFixedUpdate();
             }
+            if (i == -1)
+            {
+                rigidbody.isKinematic = true;
+                yield break;
+            }
             //方格停止后处于的位置（固定在哪一条线）
             if (i != 2)
             {

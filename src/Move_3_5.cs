@@ -186,6 +186,11 @@ public class Move_3_5 : MonoBehaviour
                 // One iteration per physics step until the left button is released.
                 yield return new WaitForFixedUpdate();
             }
+            if (i == -1)
+            {
+                rigidbody.isKinematic = true;
+                yield break;
+            }
             //方格停止后处于的位置（固定在哪一条线）
             if (i != 2)
             {
@@ -243,7 +248,7 @@ public class Move_3_5 : MonoBehaviour
                     transform.position = new Vector3(-3 * 2 * 84 + yu_a[yu] * 84, this_y, transform.position.z);
                 }
             }
-            // The tile stays kinematic between drags. The move sound plays on every release, even
+            // The tile stays kinematic between drags. The move sound plays after every drag, even
             // if the tile did not move.
             rigidbody.isKinematic = true;
             MoveSE.move();

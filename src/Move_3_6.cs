@@ -241,6 +241,11 @@ public class Move_3_6 : MonoBehaviour
                 // Waits for the physics step so the contact state is current.
                 yield return new WaitForFixedUpdate();
             }
+            if (i == -1)
+            {
+                rigidbody.isKinematic = true;
+                yield break;
+            }
             //方格停止后处于的位置（固定在哪一条线）
             if (i != 2)
             {

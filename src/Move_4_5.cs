@@ -158,6 +158,10 @@ public class Move_4_5 : MonoBehaviour
                 }
                 yield return new WaitForFixedUpdate();
             }
+            if(i == -1){
+                rigidbody.isKinematic = true;
+                yield break;
+            }
             // On release the same snap is applied once more, so the piece always ends on a cell.
             if(i != 2){
                         float that_y = (transform.position.y);

@@ -145,6 +145,10 @@ public class Move_4_6 : MonoBehaviour
                 }
                 yield return new WaitForFixedUpdate();
             }
+            if(i == -1){
+                rigidbody.isKinematic = true;
+                yield break;
+            }
             // The snap is repeated after release so the final position is a grid cell.
             if(i != 2){
                         float that_y = (transform.position.y);

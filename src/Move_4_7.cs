@@ -145,6 +145,10 @@ public class Move_4_7 : MonoBehaviour
                 }
                 yield return new WaitForFixedUpdate();
             }
+            if(i == -1){
+                rigidbody.isKinematic = true;
+                yield break;
+            }
             // The final snap after the button is released.
             if(i != 2){
                         float that_y = (transform.position.y);
