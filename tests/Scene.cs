@@ -68,6 +68,23 @@ public static class Scene
         return pieces;
     }
 
+    /// <summary>
+    /// The scripts of type T in the scene.
+    /// </summary>
+    public static List<T> Find<T>()
+    {
+        List<T> found = new List<T>();
+        foreach (GameObject go in Host.objects)
+        {
+            T t = go.GetComponent<T>();
+            if (t != null)
+            {
+                found.Add(t);
+            }
+        }
+        return found;
+    }
+
     public static int Count(string printed, string line)
     {
         return Array.FindAll(printed.Split(Environment.NewLine), l => l == line).Length;
