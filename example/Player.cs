@@ -128,7 +128,11 @@ public class Player
 
     static T Add<T>(string name, params Type[] types) where T : Component
     {
-        List<Type> all = new List<Type>(types) { typeof(T) };
+        List<Type> all = new List<Type>(types);
+        if (!all.Contains(typeof(T)))
+        {
+            all.Add(typeof(T));
+        }
         return new GameObject(name, all.ToArray()).GetComponent<T>();
     }
 
