@@ -57,15 +57,7 @@ public static class Scene
     /// </summary>
     public static List<GameObject> Pieces()
     {
-        List<GameObject> pieces = new List<GameObject>();
-        foreach (GameObject go in Host.objects)
-        {
-            if (go.GetComponent<Rigidbody2D>() != null)
-            {
-                pieces.Add(go);
-            }
-        }
-        return pieces;
+        return Find<Rigidbody2D>().ConvertAll(body => body.gameObject);
     }
 
     /// <summary>
