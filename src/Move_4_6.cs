@@ -136,7 +136,7 @@ public class Move_4_6 : MonoBehaviour
                             transform.position = new Vector3(0+yu_a[yu]*84,this_y,transform.position.z);
                         }else if(that_x >= (-3.0f+yu_a[yu]) && that_x < (-1.0f+yu_a[yu])){
                             transform.position = new Vector3(-168+yu_a[yu]*84,this_y,transform.position.z);
-                        }else if(that_x >= (-5.0f) && that_x < (-3.0f+yu_a[yu]+yu_a[yu])){
+                        }else if(that_x >= (-5.0f+yu_a[yu]) && that_x < (-3.0f+yu_a[yu]+yu_a[yu])){
                             transform.position = new Vector3(-336+yu_a[yu]*84,this_y,transform.position.z);
                         }else if(that_x < (-5.0f+yu_a[yu]+yu_a[yu])){
                             transform.position = new Vector3(-504+yu_a[yu]*84,this_y,transform.position.z);
@@ -185,7 +185,7 @@ public class Move_4_6 : MonoBehaviour
                             transform.position = new Vector3(0+yu_a[yu]*84,this_y,transform.position.z);
                         }else if(that_x >= (-3.0f+yu_a[yu]) && that_x < (-1.0f+yu_a[yu])){
                             transform.position = new Vector3(-168+yu_a[yu]*84,this_y,transform.position.z);
-                        }else if(that_x >= (-5.0f) && that_x < (-3.0f+yu_a[yu]+yu_a[yu])){
+                        }else if(that_x >= (-5.0f+yu_a[yu]) && that_x < (-3.0f+yu_a[yu]+yu_a[yu])){
                             transform.position = new Vector3(-336+yu_a[yu]*84,this_y,transform.position.z);
                         }else if(that_x < (-5.0f+yu_a[yu]+yu_a[yu])){
                             transform.position = new Vector3(-504+yu_a[yu]*84,this_y,transform.position.z);

@@ -20,6 +20,10 @@ public class DragTests
         printed += player.Play("up");
         Assert.True(Scene.Pieces()[0].transform.position == new Vector3(252, 0, -1));
         Assert.Equal(1, Scene.Count(printed, "play MoveSE"));
+
+        // On an even row the band of the cell at -420 begins half-way to -252, at -336.
+        Vector3 end = PlayDrag("piece 1 Move_4_6 84 0;start", new[] { "down 84 0", "move -380 0", "up" }, out _);
+        Assert.True(end == new Vector3(-420, 0, -1));
     }
 
     [Fact]
