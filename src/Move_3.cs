@@ -111,7 +111,7 @@ public class Move_3 : MonoBehaviour {
 					} else if (i == 2) {
 						rigidbody.MovePosition (new Vector3 (CurPosition.x, this_y, transform.position.z));
 					}
-				} else {
+				} else if (i != -1) {
 					// On contact, the piece is snapped back onto the grid straight away. This
 					// stops it from being pushed off the lattice.
 					if (i != 2) {

@@ -94,7 +94,7 @@ public class Move_3_2 : MonoBehaviour {
 					} else if (i == 2) {
 						rigidbody.MovePosition (new Vector3 (CurPosition.x, this_y, transform.position.z));
 					}
-				} else {
+				} else if (i != -1) {
 					// During a collision, the piece snaps to the nearest row on its slanted axis,
 					// limited to rows -2..2.
 					if (i != 2) {

@@ -95,7 +95,7 @@ public class Move_3_3 : MonoBehaviour {
 					} else if (i == 2) {
 						rigidbody.MovePosition (new Vector3 (CurPosition.x, this_y, transform.position.z));
 					}
-				} else {
+				} else if (i != -1) {
 					// The collision snap rounds y/145.5 to rows -2..3. For example, y 400 gives
 					// 2.75, which snaps to row 3 at 436.5 and shifts x by 3*84*a[i].
 					if (i != 2) {

@@ -125,7 +125,7 @@ public class Move_3_4 : MonoBehaviour
                         rigidbody.MovePosition(new Vector3(CurPosition.x, this_y, transform.position.z)); //沿左右移动
                     }
                 }
-                else //禁止穿墙
+                else if (i != -1) //禁止穿墙
                 {
                     // While touching something, the tile is snapped back onto the nearest row
                     // instead of being moved, so it cannot be dragged through a wall.
@@ -138,8 +138,6 @@ public class Move_3_4 : MonoBehaviour
                         // 160 gives 1.1, which is row 1 at y 145.5.
                         if (that_y >= 1.5f)
                         {
-                            // Without a chosen direction, i is -1 and a[i] throws; the diagonal
-                            // branch runs even when i is still -1.
                             transform.position = new Vector3(a[i] * 2 * 84 + c[i], 291, transform.position.z);
                         }
                         else if (that_y >= 0.5f && that_y < 1.5f)

@@ -120,7 +120,7 @@ public class Move_3_5 : MonoBehaviour
                         rigidbody.MovePosition(new Vector3(CurPosition.x, this_y, transform.position.z)); //沿左右移动
                     }
                 }
-                else //禁止穿墙
+                else if (i != -1) //禁止穿墙
                 {
                     // While in contact, the tile is held on the nearest grid point along its line
                     // instead of following the pointer.

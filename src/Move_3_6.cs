@@ -172,7 +172,7 @@ public class Move_3_6 : MonoBehaviour
                         rigidbody.MovePosition(new Vector3(CurPosition.x, this_y, transform.position.z)); //沿左右移动
                     }
                 }
-                else //禁止穿墙
+                else if (i != -1) //禁止穿墙
                 {
                     // Contact stops the drag and holds the tile on its nearest grid point.
                     if (i != 2)

@@ -125,9 +125,8 @@ public class Move_4_2 : MonoBehaviour
                     
                     
                 }
-                else
+                else if (i != -1)
                 { //touchがtrueのとき（設置した瞬間）すぐに動かして溶接
-                    // No guard on i here: contact before a direction is chosen indexes a with -1.
                     float that_y = transform.position.y;
                     that_y /= 145.5f;
 

@@ -124,10 +124,8 @@ public class Move_4_4: MonoBehaviour
                     
                     
                 }
-                else
+                else if (i != -1)
                 { //touchがtrueのとき（設置した瞬間）すぐに動かして溶接
-                    // If contact happens before a direction is chosen, i is -1 and a[i] is read
-                    // out of range.
                     if (i != 2)
                     { //横でなかった場合
                         float that_y = transform.position.y;

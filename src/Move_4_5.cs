@@ -108,7 +108,7 @@ public class Move_4_5 : MonoBehaviour
                         // Horizontal moves keep the starting row's y.
                         rigidbody.MovePosition(new Vector3(CurPosition.x,this_y,transform.position.z));
                     }
-                }else{
+                }else if(i != -1){
                     if(i != 2){
                         float that_y = (transform.position.y);
                         // y is converted to a row index. The branches below round it to the

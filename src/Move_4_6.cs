@@ -96,7 +96,7 @@ public class Move_4_6 : MonoBehaviour
                     }else if(i == 2){
                         rigidbody.MovePosition(new Vector3(CurPosition.x,this_y,transform.position.z));
                     }
-                }else{
+                }else if(i != -1){
                     if(i != 2){
                         float that_y = (transform.position.y);
                         // Rounds to the nearest row, clamped to rows -2 through 3, keeping the

@@ -95,7 +95,7 @@ public class Move_4_7 : MonoBehaviour
                     }else if(i == 2){
                         rigidbody.MovePosition(new Vector3(CurPosition.x,this_y,transform.position.z));
                     }
-                }else{
+                }else if(i != -1){
                     if(i != 2){
                         float that_y = (transform.position.y);
                         // Rounds to the nearest row in the range -3 to 3. Example: a y of -400
