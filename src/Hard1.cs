@@ -5,6 +5,7 @@ public class Hard1 : MonoBehaviour
 {
     public GameObject key;
     private Vector3 v = Vector3.zero;
+    private Vector3 keyv = Vector3.zero;
 
     // Start is called before the first frame update
     void Start()
@@ -21,11 +22,10 @@ public class Hard1 : MonoBehaviour
         {
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, 0, 180), 0.05f);
             key.transform.rotation = Quaternion.Slerp(key.transform.rotation, Quaternion.Euler(0, 0, 180), 0.05f);
-            key.transform.localScale = Vector3.SmoothDamp(key.transform.localScale, new Vector3(0.01f, 0.01f, 0.01f), ref v, 0.2f);
+            key.transform.localScale = Vector3.SmoothDamp(key.transform.localScale, new Vector3(0.01f, 0.01f, 0.01f), ref keyv, 0.2f);
             transform.localScale = Vector3.SmoothDamp(transform.localScale, new Vector3(0.01f, 0.01f, 0.01f), ref v, 0.2f);
-            // Alpha is Lerp(1, 0, 5*deltaTime), about 0.92 at 60 fps, and is recomputed each
-            // frame, so it does not accumulate toward zero.
-            gameObject.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, Mathf.Lerp(1, 0, 5f * Time.deltaTime));
+            // Alpha moves 5*deltaTime of the way from its current value toward zero each frame.
+            gameObject.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, Mathf.Lerp(gameObject.GetComponent<SpriteRenderer>().color.a, 0, 5f * Time.deltaTime));
             // SmoothDamp approaches the target asymptotically, so this exact comparison may never
             // become true.
             if (key.transform.localScale == new Vector3(0.01f, 0.01f, 0.01f) || transform.localScale == new Vector3(0.01f, 0.01f, 0.01f))
