@@ -166,16 +166,16 @@ public class Move_4_1 : MonoBehaviour
                     {//右上
                         // x follows from y along the rising line: x = y * 84 / 145.5 + c[0]. Only
                         // y follows the cursor.
-                        rigidbody.MovePosition((Vector3)new Vector3(CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
+                        rigidbody.MovePosition(new Vector3(CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
                     }
                     else if (i == 1)
                     {//右下
-                        rigidbody.MovePosition((Vector3)new Vector3(-CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
+                        rigidbody.MovePosition(new Vector3(-CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
                     }
                     else if (i == 2)
                     {
                         // A horizontal move keeps the start y, so only x follows the cursor.
-                        rigidbody.MovePosition((Vector3)new Vector3(CurPosition.x, this_y, transform.position.z));
+                        rigidbody.MovePosition(new Vector3(CurPosition.x, this_y, transform.position.z));
                     }
                     
                     

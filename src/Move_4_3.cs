@@ -116,11 +116,11 @@ public class Move_4_3 : MonoBehaviour
                     //次に動き
                     if (i == 0)
                     {//右上
-                        rigidbody.MovePosition((Vector2)new Vector3(CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
+                        rigidbody.MovePosition(new Vector3(CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
                     }
                     else if (i == 1)
                     {//右下
-                        rigidbody.MovePosition((Vector2)new Vector3(-CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
+                        rigidbody.MovePosition(new Vector3(-CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
                     }
                     
                     

@@ -114,12 +114,12 @@ public class Move_4_4: MonoBehaviour
                     //次に動き
                     if (i == 1)
                     {//右下
-                        rigidbody.MovePosition((Vector2)new Vector3(-CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
+                        rigidbody.MovePosition(new Vector3(-CurPosition.y / 145.5f * 84 + c[i], CurPosition.y, transform.position.z));
                     }
                     else if (i == 2)
                     {
                         // A horizontal move keeps the start y, so only x follows the cursor.
-                        rigidbody.MovePosition((Vector2)new Vector3(CurPosition.x, this_y, transform.position.z));
+                        rigidbody.MovePosition(new Vector3(CurPosition.x, this_y, transform.position.z));
                     }
                     
                     
