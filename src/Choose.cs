@@ -35,8 +35,7 @@ public class Choose : MonoBehaviour
             ice.Play();
             // Closes the menu panel before the chosen level loads.
             UI_1.a = 0;
-            Game g = new Game();
-            g.levelLoda(int.Parse(lvtext));
+            new Game().levelLoda(int.Parse(lvtext));
         }
     }
 }

@@ -21,8 +21,7 @@ public class UI_3 : MonoBehaviour
         if(Game.load==false&&Game.levelnum!=100)
         {
             ice.Play();
-            Game g = new Game();
-            g.levelLoda(Game.levelnum+1);
+            new Game().levelLoda(Game.levelnum+1);
         }
         
     }
