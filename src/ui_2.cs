@@ -7,11 +7,11 @@ public class UI_2 : MonoBehaviour
     AudioListener al;
     public Sprite sp;
     public Sprite sp2;
-    bool once;
+    bool muted;
     // Start is called before the first frame update
     void Start()
     {
-        once = false;
+        muted = false;
     }
 
     // Update is called once per frame
@@ -21,19 +21,18 @@ public class UI_2 : MonoBehaviour
     }
     public void OnClick()
     {
-        // once true means music is muted; the bgm object and this button's sprite always flip
-        // together.
-        if (!once)
+        // The bgm object and this button's sprite always flip together.
+        if (!muted)
         {
             bgm.SetActive(false);
             this.GetComponent<Image>().sprite = sp2;
-            once = true;
+            muted = true;
         }
         else
         {
             bgm.SetActive(true);
             this.GetComponent<Image>().sprite = sp;
-            once = false;
+            muted = false;
         }
     }
 }
