@@ -34,7 +34,7 @@ public class Choose : MonoBehaviour
         {
             ice.Play();
             // Closes the menu panel before the chosen level loads.
-            UI_1.a = 0;
+            UI_1.open = 0;
             new Game().levelLoda(int.Parse(lvtext));
         }
     }

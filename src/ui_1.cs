@@ -13,7 +13,7 @@ public class UI_1 : MonoBehaviour
     RectTransform r2;
     RectTransform r3;
     RectTransform r4;
-    public static int a;
+    public static int open;
     public AudioSource se;
     // Start is called before the first frame update
     void Start()
@@ -22,7 +22,7 @@ public class UI_1 : MonoBehaviour
         r2 = ui2.GetComponent<RectTransform>();
         r3 = ui3.GetComponent<RectTransform>();
         r4 = ui4.GetComponent<RectTransform>();
-        a = 0;
+        open = 0;
 
     }
 
@@ -33,9 +33,9 @@ public class UI_1 : MonoBehaviour
         // uses its own layout; every other level shares one.
         if (Game.levelnum != 1)//不是第一关时的ui1的位置
         {
-            // a == 1 means open: the panel moves off to (1500, -900) at 150 units a frame and the
-            // three buttons spread out at 10 a frame.
-            if (a == 1)
+            // Open: the panel moves off to (1500, -900) at 150 units a frame and the three buttons
+            // spread out at 10 a frame.
+            if (open == 1)
             {
                 rectTransform.anchoredPosition = Vector3.MoveTowards(rectTransform.anchoredPosition, new Vector3(1500, -900), 150);
                 r2.anchoredPosition = Vector3.MoveTowards(r2.anchoredPosition, new Vector3(80, 0, 0), 10);
@@ -84,14 +84,14 @@ public class UI_1 : MonoBehaviour
     /// </summary>
     public void OnClick()
     {
-        if (a == 0)
+        if (open == 0)
         {
             se.Play();
-            a = 1;
+            open = 1;
         }
         else
         {
-            a = 0;
+            open = 0;
         }
 
     }

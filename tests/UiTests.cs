@@ -43,9 +43,9 @@ public class UiTests
         Choose[] buttons = Scene.Find<Choose>().ToArray();
         Assert.False(buttons[0].success.activeSelf);
         player.Play("click menu");
-        Assert.Equal(1, UI_1.a);
+        Assert.Equal(1, UI_1.open);
         Assert.Equal(1, Scene.Count(player.Play("click 2"), "play ice"));
-        Assert.Equal(0, UI_1.a);
+        Assert.Equal(0, UI_1.open);
         Assert.Equal(2, Game.levelnum);
         Assert.True(buttons[0].success.activeSelf);
         Assert.False(buttons[1].success.activeSelf);
