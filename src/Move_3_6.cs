@@ -12,7 +12,7 @@ public class Move_3_6 : MonoBehaviour
     /// <summary>
     /// Return state: 1 while the tile is travelling home, 0 otherwise.
     /// </summary>
-    private int mr;
+    private int returning;
     /// <summary>
     /// Rotation captured when the return starts. It selects which return branch runs, and the
     /// comparison is by exact quaternion equality.
@@ -25,7 +25,7 @@ public class Move_3_6 : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        mr = 0;
+        returning = 0;
         rigidbody = GetComponent<Rigidbody2D>();
         p2d = GetComponent<PolygonCollider2D>();
         rigidbody.freezeRotation = true;
@@ -60,7 +60,7 @@ public class Move_3_6 : MonoBehaviour
         // While returning, the tile moves toward its home point a fixed distance each physics step
         // and stops the return on exact arrival. MoveTowards lands exactly on the target, so the
         // equality test is reached.
-        if (mr == 1) //物体归位
+        if (returning == 1) //物体归位
         {
             if (thisR == Quaternion.Euler(0f, 0f, 0f))
             {
@@ -70,7 +70,7 @@ public class Move_3_6 : MonoBehaviour
                 transform.position = Vector3.MoveTowards(transform.position, new Vector3(42f, -72.25f, 0f), 5f);
                 if (transform.position == new Vector3(42f, -72.25f, 0f))
                 {
-                    mr = 0;
+                    returning = 0;
                 }
             }
             else if (thisR == Quaternion.Euler(0f, 0f, 120f))
@@ -81,7 +81,7 @@ public class Move_3_6 : MonoBehaviour
                 transform.position = Vector3.MoveTowards(transform.position, new Vector3(42f, -72.25f, 0f), 7f);
                 if (transform.position == new Vector3(42f, -72.25f, 0f))
                 {
-                    mr = 0;
+                    returning = 0;
                 }
             }
             else if (thisR == Quaternion.Euler(0f, 0f, 240f))
@@ -90,7 +90,7 @@ public class Move_3_6 : MonoBehaviour
                 transform.position = Vector3.MoveTowards(transform.position, new Vector3(42f, -72.25f, 0f), 7f);
                 if (transform.position == new Vector3(42f, -72.25f, 0f))
                 {
-                    mr = 0;
+                    returning = 0;
                 }
             }
         }
@@ -100,10 +100,10 @@ public class Move_3_6 : MonoBehaviour
     {
         // Starts a return only on a right-button hold over a "magic" tile and only when no return
         // is running, so repeated frames do not restart it.
-        if (tag == "magic" && Input.GetMouseButton(1) && mr == 0)
+        if (tag == "magic" && Input.GetMouseButton(1) && returning == 0)
         {
             thisR = transform.rotation;
-            mr = 1;
+            returning = 1;
         }
     }
 
